@@ -8,8 +8,8 @@ public class GameTests
 {
     public GameTests() => Game.Load();
 
-    static Player ThePlayer => GameObject.FindWithTag("Player").GetComponent<Player>();
-    static Vector3 PlayerAt => GameObject.FindWithTag("Player").transform.position;
+    static Player ThePlayer => Game.player.GetComponent<Player>();
+    static Vector3 PlayerAt => Game.player.transform.position;
     static string Score => Game.spawner.scoreText.GetComponent<TextMesh>().text;
 
     // An enemy joined to the scene as the Spawner joins it.
