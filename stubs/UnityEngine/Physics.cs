@@ -46,7 +46,7 @@ namespace UnityEngine
         {
             hitInfo = default;
             Vector3 d = direction.normalized, grow = new(radius, radius, radius);
-            foreach (Collider c in Colliders().Where(c => !c.isTrigger))
+            foreach (Collider c in Colliders(Engine.Scene()).Where(c => !c.isTrigger))
             {
                 Vector3 lo = c.min - grow, hi = c.max + grow, normal = default;
                 float enter = 0, exit = maxDistance;
@@ -76,13 +76,14 @@ namespace UnityEngine
             return enter <= exit;
         }
 
-        static List<Collider> Colliders() => Engine.Scene().SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+        static List<Collider> Colliders(List<GameObject> scene) => scene.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
 
         // Gravity and motion, resting on solid boxes without a body, then trigger enters.
         internal static void Step(float dt)
         {
-            List<Collider> colliders = Colliders();
-            foreach (Rigidbody body in Engine.Scene().SelectMany(g => g.components.OfType<Rigidbody>()).Where(b => !b.isKinematic))
+            List<GameObject> scene = Engine.Scene();
+            List<Collider> colliders = Colliders(scene);
+            foreach (Rigidbody body in scene.SelectMany(g => g.components.OfType<Rigidbody>()).Where(b => !b.isKinematic))
             {
                 Transform t = body.gameObject.transform;
                 body.velocity += Vector3.down * 9.81f * dt;
