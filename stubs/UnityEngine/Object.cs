@@ -123,7 +123,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform root => parent == null ? this : parent.root;
+        internal Transform root => parent == null ? this : parent.root;
 
         public Vector3 position
         {
