@@ -19,14 +19,14 @@ public class Damage : MonoBehaviour
     {
         Collider col = gameObject.GetComponent("Collider") as Collider;
         AudioSource audio = gameObject.GetComponent("AudioSource") as AudioSource;
-        AudioSource audio1 = (AudioSource)gameObject.GetComponentInParent(typeof(AudioSource)) as AudioSource;
+        AudioSource audio1 = gameObject.GetComponentInParent(typeof(AudioSource)) as AudioSource;
         
-        Animator animator1 = (Animator)gameObject.GetComponentInParent(typeof(Animator)) as Animator;
+        Animator animator1 = gameObject.GetComponentInParent(typeof(Animator)) as Animator;
         AnimatorStateInfo animatorState = animator1.GetCurrentAnimatorStateInfo(animator1.GetLayerIndex("Attack Layer"));
         bool isAttacking = animatorState.IsName("Attack");
 
         //enable and disable weapon col on key state
-        col.enabled = isAttacking ? true : false;
+        col.enabled = isAttacking;
 
 
         if(isAttacking) {

@@ -49,7 +49,7 @@ public class NightAndDay : MonoBehaviour
         rend.material.color = c;
         specialLight.intensity = (0.6f + timeRatio / 0.4f)/4;
         
-        ParticleSystem particle1 = (ParticleSystem)gameObject.GetComponentInChildren(typeof(ParticleSystem)) as ParticleSystem;
+        ParticleSystem particle1 = gameObject.GetComponentInChildren(typeof(ParticleSystem)) as ParticleSystem;
 	
         if(specialLight.intensity > 0.7f){
 	   if(!particle1.isPlaying) particle1.Play();

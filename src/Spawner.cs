@@ -35,7 +35,7 @@ public class Spawner : MonoBehaviour
     {        
         //Deltatime threshold! We want a little assault is all...
         //Very lenient so if he gets out of range, he will catchup.
-        float maxEnemy = ((int) (2 * Time.timeSinceLevelLoad / 60));
+        float maxEnemy = (int) (2 * Time.timeSinceLevelLoad / 60);
         GameObject[] nEnemies = GameObject.FindGameObjectsWithTag("Enemy");
 
         if(nEnemies.Length >= maxEnemy) return;
