@@ -47,7 +47,7 @@ public class NightAndDay : MonoBehaviour
         c.a = lightIntensity;
         
         rend.material.color = c;
-        specialLight.intensity = (0.6f + timeRatio / 0.4f)/4;
+        specialLight.intensity = lightIntensity/4;
         
         ParticleSystem particle1 = gameObject.GetComponentInChildren(typeof(ParticleSystem)) as ParticleSystem;
 	

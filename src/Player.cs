@@ -154,8 +154,6 @@ public class Player : MonoBehaviour
 			
           Vector3 vel = rigidBody.velocity;
           vel.x = rightMove.x * velocity;
-          rigidBody.velocity = vel;
-          vel = rigidBody.velocity;
           vel.z = rightMove.z * velocity;
           rigidBody.velocity = vel;
           Debug.DrawRay(gameObject.transform.position, rightMove, Color.red);
