@@ -39,8 +39,8 @@ public class Player : MonoBehaviour
 		case 1 : theEnd = 2;
 			 
 			 //Ground ignores you
-			 Collider ground = gameObject.GetComponent("Collider") as Collider;
-			 ground.enabled = false;			 
+			 Collider col = gameObject.GetComponent("Collider") as Collider;
+			 col.enabled = false;			 
 			 break;
 		
 		case 2 : 
@@ -133,43 +133,43 @@ public class Player : MonoBehaviour
         Vector3 move = groundNormal * 0.1f;
 
         //Integrate Vector3.right from alternate perspectives
-        Vector3 rightMove = move;
-        Vector3 leftSideways = Vector3.Cross(groundNormal, Vector3.right);
-        Vector3 leftMove = -leftSideways;
-        Vector3 rightSideways = Vector3.Cross(groundNormal, leftMove);
-        Vector3 rightOr = -rightSideways;        
+        Vector3 keyMove = move;
+        Vector3 backward = Vector3.Cross(groundNormal, Vector3.right);
+        Vector3 forward = -backward;
+        Vector3 rightward = Vector3.Cross(groundNormal, forward);
+        Vector3 leftward = -rightward;        
 
-        if(Input.GetKey("left"))  rightMove += rightOr;
-        if(Input.GetKey("right")) rightMove += rightSideways;
-        if(Input.GetKey("up"))    rightMove += leftMove;
-        if(Input.GetKey("down"))  rightMove += leftSideways;
+        if(Input.GetKey("left"))  keyMove += leftward;
+        if(Input.GetKey("right")) keyMove += rightward;
+        if(Input.GetKey("up"))    keyMove += forward;
+        if(Input.GetKey("down"))  keyMove += backward;
 
 	//Movement toward slope, precent from perp-slope with camera influence
-        float move_camera = 0;
-	if(rightMove != move){
+        float moveX = 0;
+	if(keyMove != move){
 	
           //Start specifies player's center; mag = slightly outer of col
-	  if(Physics.SphereCast(gameObject.transform.position + Vector3.up, 1, rightMove + Vector3.down, out info, rightMove.magnitude * 3) && info.collider.CompareTag("Limit"))
-	  	rightMove = info.normal;
+	  if(Physics.SphereCast(gameObject.transform.position + Vector3.up, 1, keyMove + Vector3.down, out info, keyMove.magnitude * 3) && info.collider.CompareTag("Limit"))
+	  	keyMove = info.normal;
 			
           Vector3 vel = rigidBody.velocity;
-          vel.x = rightMove.x * velocity;
-          vel.z = rightMove.z * velocity;
+          vel.x = keyMove.x * velocity;
+          vel.z = keyMove.z * velocity;
           rigidBody.velocity = vel;
-          Debug.DrawRay(gameObject.transform.position, rightMove, Color.red);
+          Debug.DrawRay(gameObject.transform.position, keyMove, Color.red);
 		
-	  move = rightMove;
+	  move = keyMove;
 
 	  //Players with "more direction" should call the camera
-          move_camera = Mathf.Abs(move.x) <= 0.1f ? move.z : move.x;	
-          if(move_camera > 0.1f && facingRight == false) facingRight = true;
-          if(move_camera < -0.1f && facingRight == true) facingRight = false;
+          moveX = Mathf.Abs(move.x) <= 0.1f ? move.z : move.x;	
+          if(moveX > 0.1f && facingRight == false) facingRight = true;
+          if(moveX < -0.1f && facingRight == true) facingRight = false;
 	  
 	}
 
 	//Animation Movement-Types
         foreach(Component anim in animators){
-            ((Animator)anim).SetFloat("speed", move_camera);
+            ((Animator)anim).SetFloat("speed", moveX);
             ((Animator)anim).SetBool("facingRight", facingRight);
         }
 
@@ -207,8 +207,8 @@ public class Player : MonoBehaviour
     // Persistent collisions, meaning the player is always able to move perp to ground or object
     public virtual void OnCollisionStay(Collision collisionInfo)
     {
-	foreach(ContactPoint collider in collisionInfo.contacts)
-	    if(collider.otherCollider.CompareTag("Ground"))
-		    groundNormal = collider.normal;
+	foreach(ContactPoint contact in collisionInfo.contacts)
+	    if(contact.otherCollider.CompareTag("Ground"))
+		    groundNormal = contact.normal;
     }
 }
