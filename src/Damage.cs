@@ -21,8 +21,8 @@ public class Damage : MonoBehaviour
         AudioSource audio = gameObject.GetComponent("AudioSource") as AudioSource;
         AudioSource audio1 = gameObject.GetComponentInParent(typeof(AudioSource)) as AudioSource;
         
-        Animator animator1 = gameObject.GetComponentInParent(typeof(Animator)) as Animator;
-        AnimatorStateInfo animatorState = animator1.GetCurrentAnimatorStateInfo(animator1.GetLayerIndex("Attack Layer"));
+        Animator animator = gameObject.GetComponentInParent(typeof(Animator)) as Animator;
+        AnimatorStateInfo animatorState = animator.GetCurrentAnimatorStateInfo(animator.GetLayerIndex("Attack Layer"));
         bool isAttacking = animatorState.IsName("Attack");
 
         //enable and disable weapon col on key state

@@ -14,7 +14,7 @@ public class Flicker : MonoBehaviour
     // Update is called once per frame
     public virtual void Update()
     {
-	float vel = Mathf.PerlinNoise(Time.time / 4, Random.Range(0, 0.1f)) * 4 +2;
-	gameObject.GetComponent<Light>().intensity = vel;
+	float intensity = Mathf.PerlinNoise(Time.time / 4, Random.Range(0, 0.1f)) * 4 +2;
+	gameObject.GetComponent<Light>().intensity = intensity;
     }
 }

@@ -49,11 +49,11 @@ public class NightAndDay : MonoBehaviour
         rend.material.color = c;
         specialLight.intensity = lightIntensity/4;
         
-        ParticleSystem particle1 = gameObject.GetComponentInChildren(typeof(ParticleSystem)) as ParticleSystem;
+        ParticleSystem particles = gameObject.GetComponentInChildren(typeof(ParticleSystem)) as ParticleSystem;
 	
         if(specialLight.intensity > 0.7f){
-	   if(!particle1.isPlaying) particle1.Play();
-	}else if(particle1.isPlaying) particle1.Stop();
+	   if(!particles.isPlaying) particles.Play();
+	}else if(particles.isPlaying) particles.Stop();
     
 	//Player instantiation    
         if(dayNight < -5 && night == false){

@@ -36,14 +36,14 @@ public class Spawner : MonoBehaviour
         //Deltatime threshold! We want a little assault is all...
         //Very lenient so if he gets out of range, he will catchup.
         float maxEnemy = (int) (2 * Time.timeSinceLevelLoad / 60);
-        GameObject[] nEnemies = GameObject.FindGameObjectsWithTag("Enemy");
+        GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 
-        if(nEnemies.Length >= maxEnemy) return;
+        if(enemies.Length >= maxEnemy) return;
         
         //VERY Low chance to spawn anywhere in prefapril left of the game
         if(Random.value > Time.timeSinceLevelLoad/9000) return;
 
-        GameObject closest = null;
+        GameObject farthest = null;
         float dist = 0;
 
         //Visual input
@@ -53,14 +53,14 @@ public class Spawner : MonoBehaviour
 
             //Farthest point wins
             if(nextDist > dist) {
-                closest = respawn;
+                farthest = respawn;
                 dist = nextDist;
             }
 
         }
 
         //Position input
-        GameObject newEnemy = Instantiate (enemyPrefab, closest.transform.position, Quaternion.identity) as GameObject;
+        GameObject newEnemy = Instantiate (enemyPrefab, farthest.transform.position, Quaternion.identity) as GameObject;
 
 	//Connect it to variables elsewhere	
         Enemy newEnemyComponent = newEnemy.GetComponent("Enemy") as Enemy;
