@@ -3,7 +3,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job: the example's scene, stepped with keys held as the host does.
+// One test for each thing the game does: the example's scene, stepped with keys held as the host does.
 public class GameTests
 {
     public GameTests() => Game.Load();
